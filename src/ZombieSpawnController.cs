@@ -55,8 +55,8 @@ public class ZombieSpawnController : UnityEngine.MonoBehaviour
             if (Level >= MaxLevels)
             {
                 UnityEngine.Time.timeScale = 0;
-                GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>().m_MouseLook.XSensitivity = 0;
-                GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>().m_MouseLook.YSensitivity = 0;
+                UnityEngine.GameObject.Find("Player").GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>().m_MouseLook.XSensitivity = 0;
+                UnityEngine.GameObject.Find("Player").GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>().m_MouseLook.YSensitivity = 0;
                 UnityEngine.GameObject.Find("Player").GetComponent<PlayerController>().End = true;
             }
         }
