@@ -11,7 +11,8 @@ public class WeaponAnims
 	public float ReloadSpeed = 1;
 	
 	/// <summary>
-	/// Seconds between the start of the reload animation and the end of the reload's wait.
+	/// Seconds an auto reload waits before its animation; the refill follows ReloadTime - WaitForReload
+	/// after the animation starts.
 	/// </summary>
 	public float WaitForReload;
 }
