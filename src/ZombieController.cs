@@ -95,7 +95,7 @@ public class ZombieController : MonoBehaviour
 	
 	public void Awake()
 	{
-		if(GetComponent<NavMeshAgent>().destination == null) GetComponent<NavMeshAgent>().destination = GameObject.Find("Player").transform.position;
+		if(GetComponent<NavMeshAgent>().destination == Vector3.zero) GetComponent<NavMeshAgent>().destination = GameObject.Find("Player").transform.position;
 	}
 	
 	public void Update()

@@ -40,19 +40,21 @@ public class ZombieSpawnController : UnityEngine.MonoBehaviour
     public virtual void FixedUpdate()
     {
         // A day ends after LevelTime counted steps. On the last configured day, Level stays put
-        // and only the timer restarts.
+        // and the game ends with it.
         if (time >= Levels[Level].LevelTime)
         {
-            if (Level != Levels.Length - 1)
+            System.Boolean lastDay;
+            lastDay = Level == Levels.Length - 1;
+            if (!lastDay)
             {
                 Level++;
                 GetComponent<UnityEngine.AudioSource>().clip = StartSound;
                 GetComponent<UnityEngine.AudioSource>().Play();
             }
             time = 0;
-            // Play freezes only once Level reaches MaxLevels. With timeScale 0, FixedUpdate stops
-            // being called, and mouse look is zeroed.
-            if (Level >= MaxLevels)
+            // Play freezes once Level reaches MaxLevels or the last configured day ends. With
+            // timeScale 0, FixedUpdate stops being called, and mouse look is zeroed.
+            if (Level >= MaxLevels || lastDay)
             {
                 UnityEngine.Time.timeScale = 0;
                 UnityEngine.GameObject.Find("Player").GetComponent<UnityStandardAssets.Characters.FirstPerson.FirstPersonController>().m_MouseLook.XSensitivity = 0;

@@ -224,6 +224,7 @@ public class GameTests
 		var zombies = All<ZombieController>();
 		Assert.Equal((5, 20, 10f), (zombies[0].Damage, zombies[1].Damage, zombies[1].GetComponent<NavMeshAgent>().speed));
 		Assert.Equal(new Vector3(0, 0, 25), zombies[1].transform.position);
+		Assert.Equal(Find("Player").transform.position, zombies[1].GetComponent<NavMeshAgent>().destination);
 		Object.Destroy(Find("Player"));
 		for (int i = 0; i < 400; i++) Engine.Frame();
 		Spawner.Levels[0].Zombies = new ZombieSpawnEntry[0];
@@ -247,7 +248,8 @@ public class GameTests
 		Game();
 		Spawner.MaxLevels = 10;
 		foreach (var level in Spawner.Levels) level.LevelTime = 10;
-		Assert.DoesNotContain("ended", Run("step 100"));
+		Assert.DoesNotContain("ended", Run("step 42"));
+		Assert.EndsWith("the game has ended", Run("step 1"));
 		Assert.Equal(3, Spawner.Level);
 	}
 
