@@ -175,10 +175,10 @@ public class WeaponSystem : MonoBehaviour
 				clone.transform.parent = SpawnPoint.transform;
 				
 				// Spread is a pixel offset from screen centre of up to ±Randomize on each axis.
-				var randomValH = Random.Range(-Weapons[Weapon-1].Randomize, Weapons[Weapon-1].Randomize);
 				var randomValV = Random.Range(-Weapons[Weapon-1].Randomize, Weapons[Weapon-1].Randomize);
+				var randomValH = Random.Range(-Weapons[Weapon-1].Randomize, Weapons[Weapon-1].Randomize);
 				
-				Ray r = Camera.main.ScreenPointToRay(new Vector2(Screen.width / 2 + randomValV, Screen.height / 2  + randomValH));
+				Ray r = Camera.main.ScreenPointToRay(new Vector2(Screen.width / 2 + randomValH, Screen.height / 2  + randomValV));
 				
 				if(Physics.Raycast(r, out rayc, Weapons[Weapon-1].DamageDistance, mask))
 				{
