@@ -126,7 +126,7 @@ public class ZombieController : MonoBehaviour
 		else 
 		{
 			var ra = Random.Range(0, 6);
-			object mo = null;
+			AudioClip mo = null;
 			if(ra >= 0 && ra < 1)
 				mo = MoansClips.Moan1;
 			if(ra >= 1 && ra < 2)
@@ -140,7 +140,7 @@ public class ZombieController : MonoBehaviour
 			if(ra >= 5 && ra < 6)
 				mo = MoansClips.Moan6;
 				
-			GetComponent<AudioSource>().clip = mo as AudioClip;
+			GetComponent<AudioSource>().clip = mo;
 			GetComponent<AudioSource>().Play();
 			
 			mn = 0;
